@@ -241,12 +241,11 @@ namespace PSMGameJam2012Advent
 			Game.Instance.gameState.particles.AddParticlesBurst (true, 20, Position, new Vector2 (3, 6), 
 																 new Vector4 (150/255f, 0, 0, 1), 1f, 1.0f);
 			
-			// Unscheduled first so Update cannot run again on a destroyed enemy; EnemyRemoved is
-			// called here and again in Die.
+			// Unscheduled first so Update cannot run again on a destroyed enemy; Die counts the
+			// removal.
 			Scheduler.Instance.UnscheduleUpdateForTarget(this);
 			
 			Game.Instance.gameState.playEDie();
-			Game.Instance.EnemyRemoved();
 			Game.Instance.AddScore(50);
 			enemyBulletTimer = null;
 			Die ();

@@ -928,11 +928,11 @@ namespace PSMGameJam2012Advent
 		}
 		
 		/// <summary>
-		/// This needs StartLaserLoop to have run first, because loopPlayer is created only there.
+		/// loopPlayer is created only in StartLaserLoop, so there is nothing to stop before then.
 		/// </summary>
 		public void StopLaserLoop()
 		{
-			loopPlayer.Stop();
+			if(loopPlayer != null)loopPlayer.Stop();
 		}
 		
 		public void playGameStart()
