@@ -246,12 +246,22 @@ namespace PSMGameJam2012Advent.Tests
 			Assert.Equal(new[] { "FED", "C.J", "GDD", "ABK", "G.S", "TIM", "SAF", "KAT" }, SavedNames());
 			Assert.Equal(new[] { 40000, 36000, 32000, 30000, 28000, 24000, 20000, 16000 }, SavedScores());
 			Assert.Empty(Actors<Keyboard>());
-			Assert.True(Actors<HighScoreBoard>().Single().highScoreA > 0);
+			HighScoreBoard board = Actors<HighScoreBoard>().Single();
+			Assert.True(board.highScoreA > 0);
+			Assert.Equal("ABK", Field<Label[]>(board, "titleLabels")[3].Text);
 
 			Frames(1, "Start");
 			Frames(1);
 			Assert.False(Game.Instance.isRunning);
 			Assert.False(State.gameOver);
+
+			Frames(1, "Cross");
+			Frames(70);
+			Frames(1, "Start");
+			Frames(1, "Triangle");
+			Frames(2);
+			Assert.Empty(Actors<Keyboard>());
+			Assert.True(board.highScoreA > 0);
 		}
 
 		[Fact]
