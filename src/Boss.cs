@@ -110,7 +110,10 @@ namespace PSMGameJam2012Advent
 		
 		public void Die ()
 		{
-			Game.Instance.gameState.StartGPSong ();
+			// The retreat brings the gameplay music back; at game over the board's menu music stays.
+			if (!Game.Instance.isGameOver ()) {
+				Game.Instance.gameState.StartGPSong ();
+			}
 			Game.Instance.gameState.StopLaserLoop ();
 			
 			

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using PSMGameJam2012Advent;
@@ -122,6 +123,25 @@ namespace PSMGameJam2012Advent.Tests
 			Frames(1, "Start");
 			Frames(1);
 			Assert.False(Game.Instance.isRunning);
+		}
+
+		[Fact]
+		public void LosingTheLastLifeWhileABossIsUpPlaysTheMenuMusicLast()
+		{
+			Run();
+			Until(() => Actors<Boss>().Length == 1, 2600);
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			Display.livesC = 0;
+			Display.playerHealth = 1;
+			State.AddBulletDownEnemy(new Vector2(ThePlayer.Position.X, ThePlayer.Position.Y + 60));
+			Until(() => State.gameOver, 10);
+			Frames(5);
+			Console.SetOut(console);
+			Assert.Empty(Actors<Boss>());
+			string played = output.ToString();
+			Assert.True(played.LastIndexOf("sound: Music_Nun_Menu_Loop.mp3") > played.LastIndexOf("sound: Music_Gameplay"), played);
 		}
 	}
 }
