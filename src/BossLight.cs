@@ -78,11 +78,12 @@ namespace PSMGameJam2012Advent
 		}
 
 		/// <summary>
-		/// Every path to removal goes through here, so each removal costs the boss one health and
-		/// plays the crack sound.
+		/// Every path to removal goes through here; a light already removed is passed over, so each
+		/// light costs the boss one health and plays the crack sound once.
 		/// </summary>
 		public void Die ()
 		{
+			if (!IsRunning) return;
 			Game.Instance.gameState.PlayCrackSound ();
 			owner.ReduceHealthByOne ();
 			Scheduler.Instance.UnscheduleUpdateForTarget (this);

@@ -85,8 +85,7 @@ namespace PSMGameJam2012Advent
 			// 96.
 			checkIfHitGround();
 			
-			// Die can run more than once in one Update, since the checks don't stop after the
-			// first. For an enemy bullet that lowers the bullet count again each time.
+			// The checks don't stop after the first, so Die passes over a bullet already dead.
 			if(Game.Instance.isGameOver())
 			{
 				Die();
@@ -118,6 +117,7 @@ namespace PSMGameJam2012Advent
         /// </summary>
         public void Die()
         {
+			if(dead) return;
 			dead = true;
 			if(!players)
 				Game.Instance.gameState.ReduceNumberOfBullets();

@@ -238,6 +238,8 @@ namespace PSMGameJam2012Advent
 		
 		public override void CollisionRecieved (Collider.CollisionEntityType collisionType)
 		{
+			// A second bullet in the same collision pass finds the enemy already removed.
+			if (!IsRunning) return;
 			Game.Instance.gameState.particles.AddParticlesBurst (true, 20, Position, new Vector2 (3, 6), 
 																 new Vector4 (150/255f, 0, 0, 1), 1f, 1.0f);
 			

@@ -947,8 +947,8 @@ namespace PSMGameJam2012Advent
 		
 		public void PlayBoom()
 		{
-			// This reuses angelPlayer without disposing the old one; playHark disposes whatever is
-			// held there on its next call.
+			// This reuses angelPlayer, so the player held there is disposed first, as playHark does.
+			if(angelPlayer != null)angelPlayer.Dispose();
 			angelPlayer = boom.CreatePlayer();
 			angelPlayer.Volume = 0.7f;
 			angelPlayer.Play();

@@ -118,7 +118,7 @@ namespace PSMGameJam2012Advent
                 {
                     Particle particle = this.Particles[i];
 
-					particle.velocity += new Vector2(0, (float)(random.Next(100) / 100));
+					particle.velocity += new Vector2(0, (float)random.Next(100) / 100);
                     particle.time += dt;
                     particle.time += dt * interp;
                     particle.size += particle.size_delta;
@@ -269,9 +269,9 @@ namespace PSMGameJam2012Advent
  				double x = velocity.X + speed * Math.Cos(randomAngle);
 				double y = velocity.Y + speed * Math.Sin(randomAngle);
 				
-				velocity = new Vector2((float)x, (float) y);
+				Vector2 particleVelocity = new Vector2((float)x, (float) y);
 
-				this.AddParticle(position, velocity, color, scale_multiplier, true, randomC, false);
+				this.AddParticle(position, particleVelocity, color, scale_multiplier, true, randomC, false);
 			}
 		}
 
@@ -351,9 +351,9 @@ namespace PSMGameJam2012Advent
 
 			if(brown)
 			{
-				particle.color.R = 119f;
-				particle.color.G = 142f;
-				particle.color.B = 91f;
+				particle.color.R = 119/255f;
+				particle.color.G = 142/255f;
+				particle.color.B = 91/255f;
 			}
 
 			particle.gravity = 4.0f;

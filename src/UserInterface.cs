@@ -480,6 +480,7 @@ namespace PSMGameJam2012Advent
 		private void resetOxygen()
 		{
 			oxLevel = maxOxLevel;
+			wasZeroLast = false;
             updateOxygenBar();
 		}
 		

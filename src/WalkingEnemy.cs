@@ -122,10 +122,9 @@ namespace PSMGameJam2012Advent
 					Game.Instance.gameState.particles.AddParticlesBurstBig(true,10, Position, new Vector2(1, 1), new Vector4(100, 0, 100, 1), 1, 1);
 					Die();
 				}
-				
 				// The walk-off limits, -150 and 1050, are past the spawn ranges, so fresh enemies
-				// aren't removed at once.
-				if(Position.X > 1050.0f)
+				// aren't removed at once; at game over Die has already run.
+				else if(Position.X > 1050.0f)
 				{
 					hasDied = true;
 					Die();

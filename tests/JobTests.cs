@@ -140,6 +140,16 @@ namespace PSMGameJam2012Advent.Tests
 				Frames(20);
 			}
 			Assert.True(flyingShot && walkingShot);
+
+			Until(() => Actors<FlyingEnemy>().Length > 0, 300);
+			FlyingEnemy flyer = Actors<FlyingEnemy>()[0];
+			int before = Display.scoreC;
+			State.AddChild(new Bullet(new Vector2(0, 0), flyer.Position + flyer.Scale / 2, 0, true));
+			State.AddChild(new Bullet(new Vector2(0, 0), flyer.Position + flyer.Scale / 2, 0, true));
+			Frames(1);
+			Assert.False(flyer.IsRunning);
+			Assert.Equal(before + 50 * Display.amountToMultiplyBy, Display.scoreC);
+			Assert.Equal(Actors<FlyingEnemy>().Length + Actors<WalkingEnemy>().Length, State.numberOfEnemies);
 		}
 
 		[Fact]
@@ -188,6 +198,13 @@ namespace PSMGameJam2012Advent.Tests
 			Assert.Equal(2, Actors<BossLight>().Length);
 			Assert.True(State.GetBossIsDead());
 			int score = Display.scoreC;
+			Until(() => boss.Position.Y <= 405, 100);
+			BossLight first = Actors<BossLight>()[0];
+			State.AddChild(new Bullet(new Vector2(0, 0), first.Position + first.Scale / 2, 0, true));
+			State.AddChild(new Bullet(new Vector2(0, 0), first.Position + first.Scale / 2, 0, true));
+			Frames(3);
+			Assert.Single(Actors<BossLight>());
+			Assert.Equal(score, Display.scoreC);
 			Until(() => {
 				Display.playerHealth = Display.maxHealth;
 				BossLight light = Actors<BossLight>().FirstOrDefault();
