@@ -49,7 +49,7 @@ namespace PSMGameJam2012Advent
 				Position = new Vector2(owner.Position.X + offset, owner.Position.Y + owner.Scale.Y/2.35f);
 			}
 			
-			if (!Game.Instance.gameState.GetBossIsDead()) {
+			if (!Game.Instance.gameState.GetBossIsAdded()) {
 				Die();
 			}
 			

@@ -1008,9 +1008,9 @@ namespace PSMGameJam2012Advent
 		}
 		
 		/// <summary>
-		/// This returns true while a boss is active, whatever the method name says.
+		/// True while a boss is up, from when it is added until BossDead clears the flag.
 		/// </summary>
-		public bool GetBossIsDead()
+		public bool GetBossIsAdded()
 		{
 			return bossAdded;
 		}

@@ -79,7 +79,7 @@ namespace PSMGameJam2012Advent
 				
 				if (fullyDeployed) HandleMovement (dt);
 				
-				if (!Game.Instance.gameState.GetBossIsDead()) {
+				if (!Game.Instance.gameState.GetBossIsAdded()) {
 					Die();
 				}
 				

@@ -196,7 +196,7 @@ namespace PSMGameJam2012Advent.Tests
 			Until(() => Actors<Boss>().Length == 1, 2600);
 			Boss boss = Actors<Boss>()[0];
 			Assert.Equal(2, Actors<BossLight>().Length);
-			Assert.True(State.GetBossIsDead());
+			Assert.True(State.GetBossIsAdded());
 			int score = Display.scoreC;
 			Until(() => boss.Position.Y <= 405, 100);
 			BossLight first = Actors<BossLight>()[0];
@@ -215,7 +215,7 @@ namespace PSMGameJam2012Advent.Tests
 			}, 1000);
 			Until(() => !boss.IsRunning, 200);
 			Assert.Equal(score + 500, Display.scoreC);
-			Assert.False(State.GetBossIsDead());
+			Assert.False(State.GetBossIsAdded());
 			Assert.Empty(Actors<Laser>());
 		}
 
