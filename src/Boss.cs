@@ -99,11 +99,11 @@ namespace PSMGameJam2012Advent
 			Random r = new Random ();
 			// Start X is random inside the boss minus 90; a boss narrower than 90 makes the range
 			// invalid.
-			Vector2 oldPos = new Vector2 (Position.X + r.Next (0, (int)Scale.X - 90), Position.Y + 40);
+			Vector2 startPos = new Vector2 (Position.X + r.Next (0, (int)Scale.X - 90), Position.Y + 40);
 			
 			for (int i = 0; i < difficulty; i++) {
 				// Laser i gets speed i + 2, so the lasers sweep at 2, 3, 4 and 5.
-				laserCollection [i] = new Laser (this, oldPos, i + 2);
+				laserCollection [i] = new Laser (this, startPos, i + 2);
 				Game.Instance.gameState.AddChild (laserCollection [i]);
 			}
 		}

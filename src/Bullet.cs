@@ -19,7 +19,7 @@ namespace PSMGameJam2012Advent
 			CenterSprite();
 			Scheduler.Instance.ScheduleUpdateForTarget(this, 0, false);
 
-			players = createdByPlayer;
+			this.createdByPlayer = createdByPlayer;
 			
 			if(createdByPlayer){
 				this.TextureInfo = Game.Instance.bulletTexture;
@@ -54,7 +54,7 @@ namespace PSMGameJam2012Advent
         {
             dt = AppMain.deltaTime;
 			Rotate(0.05f);
-        	if(players)
+        	if(createdByPlayer)
         	{
                 if (!Game.Instance.gameState.paused)
                 {
@@ -103,7 +103,7 @@ namespace PSMGameJam2012Advent
 
         public override void CollisionRecieved(Collider.CollisionEntityType collisionType)
         {
-			if(this.players)
+			if(this.createdByPlayer)
 			{
 				Game.Instance.gameState.particles.AddParticlesBurst(true, 5, Position, new Vector2(3, 6), new Vector4(0, 0, 120 / 255f, 1), 1, 1);
 			} else {
@@ -119,7 +119,7 @@ namespace PSMGameJam2012Advent
         {
 			if(dead) return;
 			dead = true;
-			if(!players)
+			if(!createdByPlayer)
 				Game.Instance.gameState.ReduceNumberOfBullets();
 			
 			Scheduler.Instance.UnscheduleUpdateForTarget(this);
@@ -127,6 +127,6 @@ namespace PSMGameJam2012Advent
         }
 		
 		public bool dead = false;
-		private bool players;
+		private bool createdByPlayer;
 	}
 }

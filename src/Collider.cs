@@ -256,11 +256,11 @@ namespace PSMGameJam2012Advent
 						Vector2 centerTwo = entryTwo.center();
 						float radiusTwo = entryTwo.radius();
 		
-					    float radioTotal = radiusOne + radiusTwo;
-					    Vector2 temporal = centerTwo - centerOne;
-					    float distanceEntreSplos = temporal.LengthSquared();
+					    float radiusTotal = radiusOne + radiusTwo;
+					    Vector2 difference = centerTwo - centerOne;
+					    float distanceSquared = difference.LengthSquared();
 					    
-					    if(distanceEntreSplos < radioTotal * radioTotal)
+					    if(distanceSquared < radiusTotal * radiusTotal)
 						{
 							foundCollision = true;
 							entryOne.owner.CollisionRecieved(entryTwo.type);

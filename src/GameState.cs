@@ -68,11 +68,11 @@ namespace PSMGameJam2012Advent
 		/// </summary>
 		public PixelLevel particles;
 		
-		private int d;
+		private int frameCount;
 		public int FrameCount
 		{
-			get { return d; }
-			set { d = value; }
+			get { return frameCount; }
+			set { frameCount = value; }
 		}
 		
 		/// <summary>
@@ -961,34 +961,34 @@ namespace PSMGameJam2012Advent
 			// away on an axis; otherwise it adds a random offset of -2 to 1, because the upper
 			// bound is exclusive. Repeated calls therefore jitter within a few units of the rest
 			// point.
-			Vector2 Centr = ((Camera2D)Camera).Center;
-			if(Centr.X > standardCameraCenter.X+2.0f)
+			Vector2 center = ((Camera2D)Camera).Center;
+			if(center.X > standardCameraCenter.X+2.0f)
 			{
-				Centr.X += -4.0f;
+				center.X += -4.0f;
 			}
-			else if(Centr.X < standardCameraCenter.X-2.0f)
+			else if(center.X < standardCameraCenter.X-2.0f)
 			{
-				Centr.X += 4.0f;
-			}
-			else
-			{
-				Random rnd = new Random();
-				Centr.X += rnd.Next(-2,2);
-			}
-			if(Centr.Y > standardCameraCenter.Y+2.0f)
-			{
-				Centr.Y += -4.0f;
-			}
-			else if(Centr.Y < standardCameraCenter.Y-2.0f)
-			{
-				Centr.Y += 4.0f;
+				center.X += 4.0f;
 			}
 			else
 			{
 				Random rnd = new Random();
-				Centr.Y += rnd.Next(-2,2);
+				center.X += rnd.Next(-2,2);
 			}
-			((Camera2D)Camera).Center = Centr;
+			if(center.Y > standardCameraCenter.Y+2.0f)
+			{
+				center.Y += -4.0f;
+			}
+			else if(center.Y < standardCameraCenter.Y-2.0f)
+			{
+				center.Y += 4.0f;
+			}
+			else
+			{
+				Random rnd = new Random();
+				center.Y += rnd.Next(-2,2);
+			}
+			((Camera2D)Camera).Center = center;
 		}
 		
 		public void SetScreenBackToDefault()

@@ -19,7 +19,7 @@ namespace PSMGameJam2012Advent
 		int amountUntilParticalAdded;
 		
 		
-		public Laser (Boss sender, Vector2 p, int i)
+		public Laser (Boss sender, Vector2 startPos, int speed)
 		{
 			Scheduler.Instance.ScheduleUpdateForTarget(this, 0, false);
 			owner = sender;
@@ -32,7 +32,7 @@ namespace PSMGameJam2012Advent
 			// Randomise position and attach to the boss
 			Random r = new Random ();
 			
-			Position = p;
+			Position = startPos;
 			// Both nudges push a start point already near an edge further out, by 0 to 99.
 			if (Position.X + 60 > owner.Position.X + 150) {
 				Position = new Vector2 (Position.X + r.Next (0, 100), Position.Y);
@@ -47,7 +47,7 @@ namespace PSMGameJam2012Advent
 				direction = true;
 			}
 			
-			laserSpeed = i;
+			laserSpeed = speed;
 			
 			
 			CollisionDatas.Add(new Collider.CollisionEntry {

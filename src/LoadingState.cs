@@ -18,7 +18,7 @@ namespace PSMGameJam2012Advent
 		/// <summary>
 		/// Counts updates up to 300 and then holds; nothing else reads it.
 		/// </summary>
-		int i = 0;
+		int updateCount = 0;
 		
 		public LoadingState (Vector2 bc)
 		{
@@ -45,9 +45,9 @@ namespace PSMGameJam2012Advent
 		
 		public override void Update (float dt)
 		{
-			if (i == 300) {
+			if (updateCount == 300) {
 			} else {
-				i++;
+				updateCount++;
 			}
 		}
 	}

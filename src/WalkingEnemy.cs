@@ -14,7 +14,7 @@ namespace PSMGameJam2012Advent
 		Vector2 previousPos;
 		Timer enemyBulletTimer;
 		float randomTimerValue;
-		bool goingLeft;
+		bool comingFromLeft;
 		public bool hasDied = false;
 		bool wasPreviouslyPaused = false;
 		int frameCount,animationPos;
@@ -40,20 +40,20 @@ namespace PSMGameJam2012Advent
 			
 			wasPreviouslyPaused = false;
 
-			Random notRandomness = new Random ();
+			Random spawnRandom = new Random ();
 			
 				
 				// About 69% start off the left edge moving right at 1 or 2 units per dt; the rest
 				// start right of 900 moving left at 2.
-				if(notRandomness.Next(0,100) > 30)
+				if(spawnRandom.Next(0,100) > 30)
 				{
-					Position = new Vector2(-notRandomness.Next(40, 90), 96.0f);
+					Position = new Vector2(-spawnRandom.Next(40, 90), 96.0f);
 					velocity = new Vector2(new Random().Next(1,3), 0.0f);
-					goingLeft = true;
+					comingFromLeft = true;
 				} else {
-					Position = new Vector2(900 + notRandomness.Next(40, 90), 96.0f);
+					Position = new Vector2(900 + spawnRandom.Next(40, 90), 96.0f);
 					velocity = new Vector2(-2.0f, 0.0f);
-					goingLeft = false;
+					comingFromLeft = false;
 				}
 
 			enemyBulletTimer = new Timer();
@@ -105,7 +105,7 @@ namespace PSMGameJam2012Advent
 					Random ran = new Random();
 					randomTimerValue = ran.Next(3000, 8000); 
 					
-					if(!goingLeft)
+					if(!comingFromLeft)
 					{
 						// Enemies walking left fire left and those walking right fire right.
 						Game.Instance.gameState.AddBulletLeftEnemy(new Vector2(Position.X, Position.Y+10));
