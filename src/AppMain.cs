@@ -54,12 +54,12 @@ namespace PSMGameJam2012Advent {
 
                 Director.Instance.GL.Context.SwapBuffers();
 
-                Director.Instance.PostSwap();;
+                Director.Instance.PostSwap();
 
                 // Frame time is scaled so that a frame of 17 ms gives 1.0; a 34 ms frame gives
                 // 2.0, so movement multiplied by deltaTime keeps speed steady when frames run
                 // long.
-                deltaTime = ( ( float ) ( sw.ElapsedMilliseconds - previous ) ) / 17f;
+                deltaTime = ( sw.ElapsedMilliseconds - previous ) / 17f;
                 // The stopwatch restarts every frame, so each deltaTime covers only the last
                 // frame.
                 sw.Reset();

@@ -25,7 +25,6 @@ namespace PSMGameJam2012Advent
 			
 			TextureInfo = Game.Instance.bossCircleTexture;
 			Scale = TextureInfo.TextureSizef;
-			Random r = new Random ();
 			// This first Y is replaced by Update's owner Y plus Scale.Y / 2.35 on the first
 			// unpaused frame.
 			Position = new Vector2(owner.Position.X + offset, owner.Position.Y + owner.Scale.Y);

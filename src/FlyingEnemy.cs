@@ -232,7 +232,7 @@ namespace PSMGameJam2012Advent
 		public void newTargetPos (){
 			Random r = new Random();
 			Random r2 = new Random();
-			targetPos = new Vector2((int)r.Next(0, 900), (int)r2.Next(280,490));
+			targetPos = new Vector2(r.Next(0, 900), r2.Next(280,490));
 		}
 		
 		

@@ -372,7 +372,7 @@ namespace PSMGameJam2012Advent
 			camera.SetViewFromHeightAndCenter(screenSize.Y, screenSize/2.0f);
 			// This center is the rest position that ShakeScreen pulls back toward and
 			// SetScreenBackToDefault restores.
-			standardCameraCenter = ((Camera2D)Camera).Center;
+			standardCameraCenter = camera.Center;
 			camera.Aspect = bestCamera.X/bestCamera.Y;
 		}
 		
@@ -961,7 +961,7 @@ namespace PSMGameJam2012Advent
 			// away on an axis; otherwise it adds a random offset of -2 to 1, because the upper
 			// bound is exclusive. Repeated calls therefore jitter within a few units of the rest
 			// point.
-			Vector2 center = ((Camera2D)Camera).Center;
+			Vector2 center = camera.Center;
 			if(center.X > standardCameraCenter.X+2.0f)
 			{
 				center.X += -4.0f;
@@ -988,12 +988,12 @@ namespace PSMGameJam2012Advent
 				Random rnd = new Random();
 				center.Y += rnd.Next(-2,2);
 			}
-			((Camera2D)Camera).Center = center;
+			camera.Center = center;
 		}
 		
 		public void SetScreenBackToDefault()
 		{
-			((Camera2D)Camera).Center = standardCameraCenter;
+			camera.Center = standardCameraCenter;
 		}
 		
 		/// <summary>

@@ -224,7 +224,7 @@ namespace PSMGameJam2012Advent
 			}
 			
 			// The displayed name is rebuilt every frame from the three slots.
-			name.Text = nameArray[0].ToString() + nameArray[1].ToString() + nameArray[2].ToString();
+			name.Text = nameArray[0] + nameArray[1] + nameArray[2];
 			
 			selector.Position = new Vector2(keys[selectorPositionX].Position.X + 13, keys[selectorPositionX].Position.Y);
 		}

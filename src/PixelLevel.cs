@@ -111,7 +111,6 @@ namespace PSMGameJam2012Advent
                 // lifetime ends after 60 frames instead of 90.
                 float interp = (float)(this.ActiveParticles) / this.Particles.Count;
 
-                float t = interp;
                 dt = 0.016666668f;
 
                 for (int i = 0; i < this.ActiveParticles; ++i)
@@ -141,7 +140,7 @@ namespace PSMGameJam2012Advent
                 {
                     Particle particle2 = this.Particles[i2];
 
-                    if ((double)particle2.time < (double)particle2.lifetime)
+                    if (particle2.time < particle2.lifetime)
                     {
 						
                     }
@@ -173,7 +172,7 @@ namespace PSMGameJam2012Advent
             this.ShaderProgram.SetAttributeBinding(2, "iColor");
 
 			Director.Instance.GL.Context.SetShaderProgram(this.ShaderProgram);
-			Director.Instance.GL.Context.SetTexture(0, (Texture) this.ParticleDotTexture);
+			Director.Instance.GL.Context.SetTexture(0, this.ParticleDotTexture);
             
             Common.Assert(this.ActiveParticles <= this.imm_quads.MaxQuads);
 
