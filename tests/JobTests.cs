@@ -143,6 +143,7 @@ namespace PSMGameJam2012Advent.Tests
 
 			Until(() => Actors<FlyingEnemy>().Length > 0, 300);
 			FlyingEnemy flyer = Actors<FlyingEnemy>()[0];
+			flyer.Position = new Vector2(400, 300);
 			int before = Display.scoreC;
 			State.AddChild(new Bullet(new Vector2(0, 0), flyer.Position + flyer.Scale / 2, 0, true));
 			State.AddChild(new Bullet(new Vector2(0, 0), flyer.Position + flyer.Scale / 2, 0, true));
